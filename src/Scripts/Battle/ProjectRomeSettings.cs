@@ -87,7 +87,7 @@ public class ProjectRomeSettings : ResourceSingleton<ProjectRomeSettings>{
 
 	public static ProjectRomeSettings Get()
 	{
-		return null;
+		return Instance;
 	}
 	public void SetUpdateAvailable (string latestVersion) {
 		this.isUpdateAvailable = true;

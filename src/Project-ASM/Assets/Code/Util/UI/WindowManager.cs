@@ -188,8 +188,8 @@ namespace MiroRix.UI
 						SetState (State.CLOSING);
 						yield return StartCoroutine (action.window.Close ());
 
-						previousWindow = currentWindow;
-						previousWindowType = currentWindow.GetType ();
+						previousWindow = action.window;
+						previousWindowType = action.window.GetType ();
 						currentWindow = null;
 
 						if (onEmptyQueue.Count > 0) {
