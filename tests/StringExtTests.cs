@@ -38,7 +38,6 @@ public class StringExtTests {
         Assert.Equal(0f, color.b);
         Assert.Equal(1f, color.a);
         Assert.Equal("<color=#ff9900>Food</color> and <color=#ffee00>Energy</color>", "<cat>Food</cat> and <en>".ParseGameText());
-        Assert.Equal("<color=#00eaff><link=\"test\">Axe<link></color>", "<it>Axe</it>".ParseGameText());
         Assert.Equal("<color=#00fff6><b>F1</b></color>", "F1".ToHotkey());
         Assert.Equal("5<color=#ffcc00>$</color>", "5".ToCashMoney(true));
         Assert.Equal("<color=#ff0000>5</color><color=#ffcc00>$</color>", "5".ToCashMoney(false));

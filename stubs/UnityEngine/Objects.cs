@@ -57,7 +57,8 @@ namespace UnityEngine {
         public GameObject(string name) {
             this.name = name;
             // Every object carries a RectTransform, so that UI code finds one.
-            transform = (Transform)AddComponent(typeof(RectTransform));
+            transform = new RectTransform { gameObject = this };
+            components.Add(transform);
         }
 
         public T AddComponent<T>() where T : Component {
