@@ -8,7 +8,7 @@ public class WindowTests {
         public int focusGained;
         public bool isClosed;
 
-        public override void LoseFocus1() {
+        public override void LoseFocus() {
             focusLost++;
         }
 

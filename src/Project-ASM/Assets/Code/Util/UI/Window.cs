@@ -39,7 +39,7 @@ namespace MiroRix.UI
 			Disable();
 		}
 
-		public virtual void LoseFocus1()
+		public virtual void LoseFocus()
 		{
 			
 		}

@@ -220,7 +220,7 @@ namespace MiroRix.UI
 		{
 			currentWindows.ForEach(delegate(Window win)
 				{
-					win.LoseFocus1 ();
+					win.LoseFocus ();
 				});
 		}
 
