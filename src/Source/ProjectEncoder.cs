@@ -88,11 +88,11 @@ public class ProjectEncoder {
 	}
 
 	public static void Decode (out byte i, System.IO.BinaryReader reader) {
-		byte t = (byte)reader.ReadByte ();
+		byte t = reader.ReadByte ();
 		if (t != BYTE_VALUE) {
 			throw new Exception ("Expected BYTE_VALUE at " + (reader.BaseStream.Position - 1) + " got '" + t + "'");
 		}
-		i = (byte)reader.ReadByte ();
+		i = reader.ReadByte ();
 	}
 
 	public static int Encode (byte i, byte[] buffer, int offset) {

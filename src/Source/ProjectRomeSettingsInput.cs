@@ -9,8 +9,8 @@ public class ProjectRomeSettingsInput : ISerialisable2
 	
 	public void Serialise(BinaryWriter writer)
 	{
-		ProjectEncoder.Encode((byte)this.buildType, writer);
-		ProjectEncoder.Encode((byte)this.platformType, writer);
+		ProjectEncoder.Encode(this.buildType, writer);
+		ProjectEncoder.Encode(this.platformType, writer);
 	}
 
 	public void Deserialise(BinaryReader reader)
