@@ -16,7 +16,7 @@ public class ResourceSingleton<T> : BaseMonoBehaviour where T : BaseMonoBehaviou
 
             lock (_lock)
             {
-                if (_instance == null && _instance == null)
+                if (_instance == null)
                 {
                     _instance = ResourceScriptManager.GetInstance<T>(Application.isPlaying);
                     _instance.gameObject.name = typeof(T).ToString();

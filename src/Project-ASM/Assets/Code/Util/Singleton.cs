@@ -13,7 +13,7 @@ namespace MiroRix.Utils {
                 }
 
                 lock (_lock) {
-                    if (_instance == null && _instance == null) {
+                    if (_instance == null) {
                         GameObject obj = new GameObject();
                         _instance = obj.AddComponent<T> ();
                         obj.name = typeof(T).ToString();
